@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using GAF.Core;
-using GAF.Animation;
 
 public class awesumefailAudio : MonoBehaviour {
 	public GAFMovieClip clip;

@@ -1,8 +1,6 @@
 using UnityEngine;
 
 using GAF.Core;
-using GAF.Animation;
-using GAF.Assets;
 
 public class awesumesuccessAutomation : MonoBehaviour {
 	public GAFMovieClip clip;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GAF;
 using GAF.Core;
 
 // Controls the cutscene at the end of world 1 level 5

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GAF;
 using GAF.Core;
 
 public class endgameUIautomation : MonoBehaviour {

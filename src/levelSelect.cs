@@ -70,6 +70,7 @@ public class levelSelect : MonoBehaviour{
 		blink = FindObjectOfType (typeof(blinker)) as blinker; 
 		uic = GetComponent<uicontroller> ();
 		tr = GetComponent<Transform> ();
+		init ();
 	}
 	/// <summary>
 	/// Uses uic, which Start assigns. uic.buttons needs at least 24 entries: indexes 0-19 are the

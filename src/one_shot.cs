@@ -10,7 +10,7 @@ public class one_shot : MonoBehaviour {
 		GetComponent<graphics> ().loop_to [0] = GetComponent<graphics> ().images.Length;
 		GetComponent<graphics> ().loop_from [0] = GetComponent<graphics> ().images.Length-1;
 	}
-	void UpdateFixed () {
+	void FixedUpdate () {
 		if(GetComponent<graphics>().image_index >= GetComponent<graphics>().images.Length){
 			Destroy(this.gameObject);
 		}

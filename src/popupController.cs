@@ -1,5 +1,4 @@
 using UnityEngine;
-using GAF.Animation;
 
 public class popupController : MonoBehaviour {
 	public GameObject overlay;

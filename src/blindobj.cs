@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class blindobj : MonoBehaviour {
+	public int state;
+}
