@@ -190,10 +190,12 @@ namespace UnityEngine
 		/// <summary>One frame: Start, FixedUpdate, Update, coroutines, scene activation, then destroys.</summary>
 		public static void Frame()
 		{
-			foreach (MonoBehaviour b in Live())
+			// Whatever is made or activated during the frame has not started, so it waits for the next frame's list.
+			List<MonoBehaviour> live = Live();
+			foreach (MonoBehaviour b in live)
 				if (!b.started && b.enabled) { b.started = true; Call(b, "Start"); Call(b, "OnBecameVisible"); }
-			foreach (MonoBehaviour b in Live()) if (b.started && Running(b)) Call(b, "FixedUpdate");
-			foreach (MonoBehaviour b in Live()) if (b.started && Running(b)) Call(b, "Update");
+			foreach (MonoBehaviour b in live) if (b.started && Running(b)) Call(b, "FixedUpdate");
+			foreach (MonoBehaviour b in live) if (b.started && Running(b)) Call(b, "Update");
 			foreach (Coroutine co in coroutines.ToList())
 			{
 				if (!coroutines.Contains(co)) continue;
