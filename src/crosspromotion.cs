@@ -48,6 +48,10 @@ public class crosspromotion : MonoBehaviour{
 		SceneManager.sceneLoaded += OnSceneStart;
 	}
 
+	void OnDestroy(){
+		SceneManager.sceneLoaded -= OnSceneStart;
+	}
+
 	void OnSceneStart(Scene scene, LoadSceneMode mode){
 		if (scene.name == "RalnozoAd") {
 			// Paying players, or a session with no selected slot, get crossprofail instead.

@@ -343,7 +343,7 @@ public class levelSelect : MonoBehaviour{
 			PlayerPrefs.SetInt ("levelcoins19", 0);
 			PlayerPrefs.SetInt ("levelcoins20", 0);
 
-			PlayerPrefs.SetInt ("levelsunlocked", 24);
+			PlayerPrefs.SetInt ("levelsunlocked", 1);
 			PlayerPrefs.SetInt ("glassesunlocked", 0);
 
 			PlayerPrefs.Save ();

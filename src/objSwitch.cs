@@ -26,9 +26,9 @@ public class objSwitch : MonoBehaviour {
 		hitRect = GetComponent<collider2> ();
 		gfx = GetComponent<graphics> ();
 		spr = GetComponent<SpriteRenderer> ();
-		// A missing key reads as 0, so sound is checked only once a save exists. Without this
+		// A missing key reads as 0, so sound is checked only once it is saved. Without this
 		// guard sound would default to off.
-		if (PlayerPrefs.HasKey ("music")) {
+		if (PlayerPrefs.HasKey ("sound")) {
 			if (PlayerPrefs.GetInt ("sound") == 0) {
 				soundon = false;
 			}

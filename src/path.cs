@@ -273,12 +273,11 @@ public class path : MonoBehaviour {
 	}
 	public void CrushSound(){
 
-		// Falls back to the game world's crusher clip on first use and keeps it, so the clip is
-		// assigned only once.
+		// Falls back to the game world's crusher clip when none is set, and keeps it.
 		if (crushsound == null) {
 			crushsound = hitRect.gw.sm.crusher;
-			audio.clip = crushsound;
 		}
+		audio.clip = crushsound;
 		audio.Play ();
 	}
 }

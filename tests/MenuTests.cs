@@ -76,8 +76,12 @@ public class MenuTests : SceneTest
 		Assert.Equal(new[] { true, false }, m.ls.cutsceneUnlocked.Take(2));
 		Assert.Equal(new[] { "level", "locked" }, m.buttons.Take(2).Select(b => b.tag));
 		Assert.Equal(new[] { "cutscene", "locked" }, m.buttons.Skip(20).Take(2).Select(b => b.tag));
-		Assert.Equal(24, PlayerPrefs.GetInt("levelsunlocked"));
 		Assert.Equal(1, PlayerPrefs.GetInt("sound"));
+		Engine.Reset();
+		Persistent();
+		m = BuildMenu();
+		Assert.Equal(1, m.ls.levelUnlocked.Count(u => u));
+		Assert.Equal(1, m.ls.cutsceneUnlocked.Count(u => u));
 
 		PlayerPrefs.SetInt("levelsunlocked", 8);
 		PlayerPrefs.SetInt("levelcoins1", 100);
@@ -402,6 +406,10 @@ public class MenuTests : SceneTest
 			Assert.False(popup.image.enabled);
 			RunUntil(() => SceneManager.GetActiveScene().buildIndex == 2);
 			Assert.Equal(iap == 0, shown);
+			Engine.Frame();
+			popup.uic.enabled = false;
+			SceneManager.LoadScene("RalnozoAd");
+			Assert.False(popup.uic.enabled);
 		}
 	}
 
