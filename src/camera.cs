@@ -98,9 +98,9 @@ public class camera : MonoBehaviour
 			offy = GetComponent<Camera>().orthographicSize - 100;
 		}
 		minx = GetComponent<Camera>().aspect * GetComponent<Camera>().orthographicSize;
-		maxx = (float)((25*gw.gametiles.width)-minx);
+		maxx = (25*gw.gametiles.width)-minx;
 		miny = GetComponent<Camera>().orthographicSize;
-		maxy = (float)((25*gw.gametiles.height)-GetComponent<Camera>().orthographicSize);
+		maxy = (25*gw.gametiles.height)-GetComponent<Camera>().orthographicSize;
 		gui_lplate = FindObjectOfType(typeof(gui_levelPlate)) as gui_levelPlate;
 		if (gui_lplate != null)
 		{
@@ -108,8 +108,7 @@ public class camera : MonoBehaviour
 			gui_lplate.GetComponent<Transform>().localPosition = new Vector3(0,0,0.5f);
 		}
 		
-		GameObject g = (GameObject)Instantiate (ui_coinPrefab);
-		ui_coin = (uiCoin)FindObjectOfType(typeof(uiCoin));
+		GameObject g = Instantiate (ui_coinPrefab);
 		ui_coin = g.GetComponent<uiCoin>();
 		
 		ui_coin.cam = cam;
@@ -136,7 +135,7 @@ public class camera : MonoBehaviour
 		triggerIDSpawn = triggerID;
 		
 			bgc = (bg_controller)FindObjectOfType(typeof(bg_controller));
-			bgc.init(tg.GetComponent<tilegrid>(),cam);
+			bgc.init(tg,cam);
 	}
 	
 	void FixedUpdate()

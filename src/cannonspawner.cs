@@ -17,13 +17,13 @@ public class cannonspawner : MonoBehaviour
 	{
 		if (prefab.Count>0)
 		{
-			GameObject temp = (GameObject)Instantiate(prefab[0]);
+			GameObject temp = Instantiate(prefab[0]);
 			temp.GetComponent<Transform>().position = spawnposition[0];
 			spawnposition.RemoveAt(0);
 			prefab.RemoveAt(0);
 			if (prefab.Count>0)
 			{
-				temp = (GameObject)Instantiate(prefab[0]);
+				temp = Instantiate(prefab[0]);
 				temp.GetComponent<Transform>().position = spawnposition[0];
 				spawnposition.RemoveAt(0);
 				prefab.RemoveAt(0);

@@ -56,7 +56,7 @@ public class path : MonoBehaviour {
 
 		gfx = GetComponent<graphics> ();
 		makecrushsound = false;
-		if (!((bool)GetComponent<pause> ())) {
+		if (!GetComponent<pause> ()) {
 			pause p = this.gameObject.AddComponent<pause> ();
 			p.init ();
 		}
@@ -75,7 +75,7 @@ public class path : MonoBehaviour {
 			tr.parent = crawlrelativeParent;
 			tr.localPosition = temppos - crawlrelativeParent.position;
 		}
-		if (screenshakeonRepeat && (bool)GetComponent<blindobj> () && blObj==null) {
+		if (screenshakeonRepeat && GetComponent<blindobj> () && blObj==null) {
 			blObj = GetComponent<blindobj> ();
 		}
 
@@ -212,7 +212,7 @@ public class path : MonoBehaviour {
 						cam.shake (0, 4);
 						CrushSound ();
 					}
-				} else if((bool)GetComponent<blindobj> ()){
+				} else if(GetComponent<blindobj> ()){
 					blObj = GetComponent<blindobj> ();
 					if (shakeactive && blObj.state == 1) {
 						//crushsound
