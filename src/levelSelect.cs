@@ -424,7 +424,6 @@ public class levelSelect : MonoBehaviour{
 		}
 		for (int i = 0; i < levelButtons.Length; i++) {
 			if (levelButtons [i] == uib) {
-				int currentScene = SceneManager.GetActiveScene().buildIndex;
 				switch (i) {
 				case 0:
 					scenetar = "level1";
@@ -499,7 +498,6 @@ public class levelSelect : MonoBehaviour{
 		}
 		for (int i = 0; i < cutsceneButtons.Length; i++) {
 			if (cutsceneButtons [i] == uib) {
-				int currentScene = SceneManager.GetActiveScene ().buildIndex;
 				switch (i) {
 				case 0:
 					scenetar = "cutscene_intro";
